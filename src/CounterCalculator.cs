@@ -1,0 +1,38 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Stamina-style counter: 100 per hour, capped at 100.
+/// </summary>
+public static class CounterCalculator {
+
+    public static int CalculateCurrentCount(int prevCount, DateTime saved, DateTime current)
+    {
+        var timeDuration = (current - saved).TotalMinutes;
+        // ここは切り捨て
+        var newCount = (int)(100 * timeDuration / 60);
+        if (prevCount + newCount >= 100) {
+            return 100;
+        }
+        return prevCount + newCount;
+    }
+
+    public static double CalculateNextRecoveryMinutes(int prevCount, DateTime saved, DateTime current)
+    {
+        var timeDuration = (current - saved).TotalMinutes;
+        var generatedMinutes = 100 * timeDuration / 60;
+        var generatedCount = (int)generatedMinutes;
+        // Uses > where CalculateCurrentCount uses >=, so at exactly 100 this still returns a time.
+        if (prevCount + generatedCount > 100) {
+            return 0;
+        }
+
+        var decimalPoint = generatedMinutes - generatedCount;
+
+        const double MaxTime = 0.6; // 0.6分で1つ回復する
+
+        // Example: 1.5 minutes yields 2.5 units, so the remaining fraction is 0.5 and the result
+        // is 0.5 * 0.6 = 0.3 minutes.
+        return (1 - decimalPoint) * MaxTime;
+    }
+}
