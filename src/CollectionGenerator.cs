@@ -56,7 +56,7 @@ public class CollectionGenerator : MonoBehaviour
     ReadOnlyCollection<TagCollection> tagCollections;
     List<Tag> appTags;
 
-    public IObservable<Collection> OnShippedCollectionObservable
+    public UniRx.IObservable<Collection> OnShippedCollectionObservable
     {
         get
         {

@@ -42,7 +42,7 @@ public class LevelCounter : MonoBehaviour {
 	/// Starts at MaxLevel, so subscribers get 4 before any saved level is applied.
 	/// </summary>
 	private BehaviorSubject<int> levelSubject = new BehaviorSubject<int>(MaxLevel);
-	public IObservable<int> LevelObservable { get { return levelSubject.AsObservable(); } }
+	public UniRx.IObservable<int> LevelObservable { get { return levelSubject.AsObservable(); } }
 	public GeneratorLevelInfo CurrentLevelInfo
 	{
 		get

@@ -16,7 +16,7 @@ public class Player
 
     readonly Subject<int> moneySubject;
     readonly IReadOnlyReactiveProperty<long> currentMoney;
-    public IObservable<long> CurrentMoneyObservable { get { return currentMoney.AsObservable(); } }
+    public UniRx.IObservable<long> CurrentMoneyObservable { get { return currentMoney.AsObservable(); } }
     public long CurrentMoney { get { return currentMoney.Value; } }
     readonly IReadOnlyReactiveProperty<long> totalMoney;
     public long TotalMoney { get { return totalMoney.Value; } }
@@ -61,7 +61,7 @@ public class Player
     const int InitailFeverModeCount = 3;
 
     readonly Subject<Unit> onStateChangeSubject = new Subject<Unit>();
-    public IObservable<Unit> OnStateChangedObservable { get { return onStateChangeSubject.AsObservable(); } }
+    public UniRx.IObservable<Unit> OnStateChangedObservable { get { return onStateChangeSubject.AsObservable(); } }
 
     public Player(string playerId, long currentMoney, long totalMoney, int equipmentLevel,
                   Dictionary<int, int> collectionLevelDictionary, Dictionary<int, int> collectCountDictonary, 
@@ -73,10 +73,10 @@ public class Player
         moneySubject = new Subject<int>();
         // Money changes flow only through moneySubject; the running sum starts from the saved
         // amount, so spending is pushed as a negative delta.
-        this.currentMoney = moneySubject.Scan(currentMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty();
+        this.currentMoney = moneySubject.Scan(currentMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty(currentMoney);
         // Only positive deltas count toward the lifetime total, so spending never lowers
         // TotalMoney. Saved 100, then +20 and -50, gives current 70 and total 120.
-        this.totalMoney = moneySubject.Where(m => m > 0).Scan(totalMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty();
+        this.totalMoney = moneySubject.Where(m => m > 0).Scan(totalMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty(totalMoney);
 
         equimpents = Equipment.LoadAll();
         // Throws if no loaded equipment has the saved level, so a saved level must match an entry
