@@ -43,6 +43,14 @@ public abstract class GameTest : IDisposable
         Host.Run(0.5f);
     }
 
+    /// <summary>Loads a scene with the title's music and analytics already there, as after a start.</summary>
+    protected void Load(string scene)
+    {
+        Scenes.Persistent();
+        Host.LoadScene(scene);
+        Host.Frame();
+    }
+
     /// <summary>A user who accepted the terms and finished the tutorial, started on the main screen.</summary>
     protected void StartOnMain()
     {
