@@ -127,6 +127,7 @@ public static class Scenes
         Set(collectionDisplayView, "prefabCell", cell);
         Set(gamaManager, "collectionDisplayView", collectionDisplayView);
         Wire(gamaManager);
+        Get<StoryDisplayView>(gamaManager, "storyDisplayView").gameObject.AddComponent<AudioSource>();
         foreach (var hiding in Get<System.Collections.Generic.List<HidingObjectAtFever>>(gamaManager, "hidingObjectsAtFever")) hiding.gameObject.SetActive(true);
     }
 

@@ -371,6 +371,8 @@ namespace UnityEngine
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
+            // An event keeps only the listeners the scene set, and code adds none before the copy.
+            if (value is Events.UnityEvent) return Activator.CreateInstance(value.GetType());
             if (value is IList list && value.GetType().IsGenericType)
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
