@@ -126,9 +126,11 @@ public static class Scenes
         Host.BuildingAssets = false;
         Set(collectionDisplayView, "prefabCell", cell);
         Set(gamaManager, "collectionDisplayView", collectionDisplayView);
+        var clouds = Make<SpritesHidingObjectAtFever>("clouds", canvas.transform);
+        Make<SpriteRenderer>("cloud", clouds.transform).sprite = Placeholder("cloud");
+        Set(gamaManager, "hidingObjectsAtFever", new System.Collections.Generic.List<HidingObjectAtFever> { Make<HidingObjectAtFever>("hidingObjectsAtFever", canvas.transform), clouds });
         Wire(gamaManager);
         Get<StoryDisplayView>(gamaManager, "storyDisplayView").gameObject.AddComponent<AudioSource>();
-        foreach (var hiding in Get<System.Collections.Generic.List<HidingObjectAtFever>>(gamaManager, "hidingObjectsAtFever")) hiding.gameObject.SetActive(true);
     }
 
     static void App()

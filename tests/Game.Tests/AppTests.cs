@@ -29,7 +29,7 @@ public class AppTests : GameTest
         Do("wait 1");
     }
 
-    public new void Dispose()
+    public override void Dispose()
     {
         if (server != null) server.Dispose();
         base.Dispose();

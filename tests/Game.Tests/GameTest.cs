@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
         Scenes.Register();
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Host.Reset();
         Host.Output = Console.Out;

@@ -133,10 +133,14 @@ public class MainTests : GameTest
         Assert.Contains("play fever music", Log.ToString());
         Assert.True(IsActive("Background/feverBackground"));
         Assert.False(IsActive("Canvas/baseUi"));
+        Assert.False(IsActive("Canvas/hidingObjectsAtFever"));
+        Assert.False(Find<SpriteRenderer>("clouds/cloud").enabled);
+        Assert.True(IsActive("Canvas/appearingObjectsAtFever"));
         Do("wait 3");
         Assert.False(IsActive("Canvas/collectionGetView"));
         Do("wait 13");
         Assert.True(IsActive("Background/normalBackground"));
+        Assert.True(Find<SpriteRenderer>("clouds/cloud").enabled);
         Assert.True(IsActive("Canvas/collectionGetView"));
     }
 
