@@ -80,13 +80,13 @@ public static class RegisterUtility
 
 	private static int SexToInt(Sex sex)
 	{
-		// Stored as 0 for MAN and 1 for any other value.
+		// Stored as 0 for Male and 1 for any other value.
 		return sex == Sex.Male ? 0 : 1;
 	}
 
 	private static Sex IntToSex(int sex)
 	{
-		// Any stored value other than 0 reads back as WOMAN, including an unset or unexpected
+		// Any stored value other than 0 reads back as Female, including an unset or unexpected
 		// value.
 		return sex == 0 ? Sex.Male : Sex.Female;
 	}
