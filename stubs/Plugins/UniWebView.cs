@@ -66,10 +66,4 @@ public class UniWebView : MonoBehaviour
     {
         Host.Print("[webview] hide " + url);
     }
-
-    /// <summary>The back key on the phone: the web view asks whether it may close.</summary>
-    public bool Close()
-    {
-        return OnWebViewShouldClose != null && OnWebViewShouldClose(this);
-    }
 }

@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
         public static void SetInt(string key, int value) { SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
@@ -83,7 +82,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print("[log] " + message); }
-        public static void LogWarning(object message) { Host.Print("[warning] " + message); }
         public static void LogError(object message) { Host.Print("[error] " + message); }
         public static void LogException(Exception exception) { Host.Print("[exception] " + exception); }
     }
@@ -157,12 +155,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Host.Print(string.Format("[audio] play {0} (volume {1})", clip != null ? clip.name : name, volume));
         }
 
@@ -173,7 +168,6 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

@@ -55,7 +55,6 @@ namespace UnityEngine
             CurrentScene = null;
             QuitRequested = false;
             Time.time = 0;
-            Time.frameCount = 0;
             Random.InitState(Random.Seed);
         }
 
@@ -77,7 +76,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += FrameStep;
-            Time.frameCount++;
             foreach (var b in Behaviours().Where(b => !b.started).ToList())
             {
                 if (!b.destroyed && b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
@@ -270,7 +268,6 @@ namespace UnityEngine
                 if (c.waiting is Coroutine nested && !(nested.done || nested.stopped)) continue;
                 if (c.waiting is WWW www && !www.isDone) continue;
                 if (c.waiting is AsyncOperation op && !op.isDone) continue;
-                if (c.waiting is CustomYieldInstruction custom && custom.keepWaiting) continue;
                 Step(c);
             }
             coroutines.RemoveAll(c => c.handle.done || c.handle.stopped);
@@ -396,11 +393,6 @@ namespace UnityEngine
 
     public class YieldInstruction
     {
-    }
-
-    public abstract class CustomYieldInstruction
-    {
-        public abstract bool keepWaiting { get; }
     }
 
     public sealed class WaitForSeconds : YieldInstruction

@@ -143,7 +143,6 @@ namespace UnityEngine
                 .SelectMany(t => t.gameObject.components).Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
-        public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
     }
 
     public class Component : Object
@@ -159,7 +158,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
     }
 
     public class Behaviour : Component
@@ -191,12 +189,9 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Host.StopCoroutine(this, routine); }
 
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -225,22 +220,6 @@ namespace UnityEngine
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t?.children.FirstOrDefault(c => c.gameObject.name == part);
-            }
-            return t;
-        }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
         internal IEnumerable<Transform> Walk()
         {
             yield return this;
@@ -264,31 +243,17 @@ namespace UnityEngine
             set { localRotation = value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
         public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
 
         public Vector3 InverseTransformPoint(Vector3 point) { return point - position; }
-
-        public Vector3 TransformPoint(Vector3 point) { return point + position; }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchorMin, anchorMax = Vector2.one, offsetMin, offsetMax, pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
 
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
