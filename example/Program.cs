@@ -19,11 +19,12 @@ public static class Program
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
+            var words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
             Console.WriteLine("> " + line);
             try
             {
-                if (!Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries))) break;
+                if (!Command(words)) break;
             }
             catch (Exception e)
             {
@@ -52,10 +53,10 @@ public static class Program
                 Host.Frame();
                 break;
             case "swipe":
-                var toLeft = words[1] == "left";
-                var center = new Vector2(Screen.width / 2f, Screen.height / 2f);
-                IT_Gesture.Swipe(new SwipeInfo(center, center + new Vector2(toLeft ? -300 : 300, 0)));
-                Console.WriteLine("swiped " + words[1]);
+                var across = words.Length > 2 ? (Vector2)Find<Transform>(words[2], 0, _ => true).position : new Vector2(Screen.width / 2f, Screen.height / 2f);
+                var half = new Vector2(words[1] == "left" ? -150 : 150, 0);
+                IT_Gesture.Swipe(across - half, across + half);
+                Console.WriteLine("swiped " + words[1] + " across " + across);
                 Host.Frame();
                 break;
             case "crank":

@@ -130,6 +130,11 @@ public static class Scenes
         Make<SpriteRenderer>("cloud", clouds.transform).sprite = Placeholder("cloud");
         Set(gamaManager, "hidingObjectsAtFever", new System.Collections.Generic.List<HidingObjectAtFever> { Make<HidingObjectAtFever>("hidingObjectsAtFever", canvas.transform), clouds });
         Wire(gamaManager);
+        var buttons = Get<System.Collections.Generic.List<Button>>(gamaManager, "levelUpButtons").Concat(Get<System.Collections.Generic.List<Button>>(gamaManager, "feverModeButtons"));
+        foreach (var button in buttons.Concat(new[] { Get<Button>(gamaManager, "collectionDictionaryButton"), Get<Button>(gamaManager, "menuButton") }))
+        {
+            button.transform.SetParent(Get<RectTransform>(gamaManager, "baseUi"), false);
+        }
         Get<StoryDisplayView>(gamaManager, "storyDisplayView").gameObject.AddComponent<AudioSource>();
     }
 

@@ -31,9 +31,14 @@ public class IT_Gesture
         if (onShortTapE != null) onShortTapE(pos);
     }
 
-    public static void Swipe(SwipeInfo swipe)
+    /// <summary>A finger moving from start to end: onSwipingE at points along the way, then onSwipeEndE.</summary>
+    public static void Swipe(Vector2 startPoint, Vector2 endPoint)
     {
-        if (onSwipingE != null) onSwipingE(swipe);
-        if (onSwipeEndE != null) onSwipeEndE(swipe);
+        const int steps = 30;
+        for (var i = 1; i <= steps; i++)
+        {
+            if (onSwipingE != null) onSwipingE(new SwipeInfo(startPoint, startPoint + (float)i / steps * (endPoint - startPoint)));
+        }
+        if (onSwipeEndE != null) onSwipeEndE(new SwipeInfo(startPoint, endPoint));
     }
 }

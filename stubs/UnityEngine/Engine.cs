@@ -1,6 +1,6 @@
 // Stand-in for the rest of Unity that the scripts call: Application, PlayerPrefs (a file in the
-// data folder), Resources (asset files under Resources/), Debug, Input, Screen, Camera, Physics2D,
-// Collider2D, Animator, audio, SpriteRenderer, Sprite, Texture2D and the attributes.
+// data folder), Debug, Input, Screen, Camera, Physics2D, Collider2D, Animator, audio,
+// SpriteRenderer, Sprite, Texture2D and the attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -168,6 +168,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            Host.Print(string.Format("[audio] stop {0}", clip != null ? clip.name : name));
         }
     }
 
@@ -184,11 +185,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 

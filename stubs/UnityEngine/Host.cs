@@ -76,10 +76,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += FrameStep;
-            foreach (var b in Behaviours().Where(b => !b.started).ToList())
-            {
-                if (!b.destroyed && b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
-            }
+            StartNew();
             foreach (var b in Behaviours().ToList())
             {
                 if (!b.destroyed && b.started && b.isActiveAndEnabled) Send(b, "Update");
@@ -109,6 +106,16 @@ namespace UnityEngine
                 var name = pendingScene;
                 pendingScene = null;
                 LoadScene(name);
+                StartNew();
+            }
+        }
+
+        /// <summary>Start for each active behaviour that has not started; a loaded scene's run before the next input.</summary>
+        static void StartNew()
+        {
+            foreach (var b in Behaviours().Where(b => !b.started).ToList())
+            {
+                if (!b.destroyed && b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
             }
         }
 
@@ -248,10 +255,6 @@ namespace UnityEngine
             return state.handle;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && c.stack.Contains(routine))) c.handle.stopped = true;
-        }
 
         internal static void StopCoroutines(MonoBehaviour owner)
         {
@@ -412,7 +415,6 @@ namespace UnityEngine
 
         public bool isDone { get; internal set; }
 
-        public float progress { get { return isDone ? 1f : 0.9f; } }
 
         public bool allowSceneActivation { get; set; } = true;
     }

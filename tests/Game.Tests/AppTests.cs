@@ -11,13 +11,13 @@ public class AppTests : GameTest
     StoreServer server;
 
     /// <summary>The store stand-in on a free loopback port, where the game's .example hosts point.</summary>
-    void StartStore()
+    void StartStore(string catalogPath = null)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         var port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = new StoreServer(port, System.IO.Path.Combine(AppContext.BaseDirectory, "store.json"));
+        server = new StoreServer(port, catalogPath ?? System.IO.Path.Combine(AppContext.BaseDirectory, "store.json"));
         WWW.StoreUrl = server.Url;
     }
 
@@ -116,6 +116,23 @@ public class AppTests : GameTest
         RegisterUtility.RegisterUser(1990, Sex.Male);
         StartOnApp();
         Do("click tutorialView/closeButton", "click recommendButton", "wait 1");
+        Assert.False(IsActive("Canvas/recommendAppView/loadingView"));
+        Assert.All(UnityEngine.Object.FindObjectsOfType<RecommendAppCell>(), c => Assert.Null(Field<Image>(c, "iconImage").sprite));
+    }
+
+    [Fact]
+    public void AppInfoThatCannotBeReadEndsTheRecommendLoadingAndTheDetailStillOpens()
+    {
+        var catalog = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(Host.DataPath).FullName, "store.json");
+        System.IO.File.WriteAllText(catalog, "{\"apps\": [" +
+            "{\"package_name\": \"com.example.puzzle\", \"name\": \"Puzzle\", \"category\": \"GAME_PUZZLE\"}," +
+            "{\"package_name\": \"com.example.runner\", \"name\": \"Runner\", \"category\": \"GAME_ACTION\"}]}");
+        StartStore(catalog);
+        RegisterUtility.RegisterUser(1990, Sex.Male);
+        StartOnApp();
+        Do("click tutorialView/closeButton", "click possessionAppView/nextButton", "wait 1", "click possessionAppCellList/iconImage 2");
+        Assert.Equal("Puzzle", TextAt("possessionAppDetailView/appNameText"));
+        Do("click possessionAppDetailView/closeButton", "click recommendButton", "wait 1");
         Assert.False(IsActive("Canvas/recommendAppView/loadingView"));
         Assert.All(UnityEngine.Object.FindObjectsOfType<RecommendAppCell>(), c => Assert.Null(Field<Image>(c, "iconImage").sprite));
     }

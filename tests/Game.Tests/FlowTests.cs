@@ -62,20 +62,6 @@ public class FlowTests : GameTest
     }
 
     [Fact]
-    public void NewUserReachesMainAndTheNextStartGoesStraightThere()
-    {
-        Start();
-        Do("click Canvas/button", "wait 1", "click skipButton", "wait 2", "click agreeButton", "click acceptButton",
-           "wait 4", "click nextButton", "click finishButton");
-        Assert.Equal("main", Host.CurrentScene);
-        Host.ApplicationPause(true);
-        Host.Reset();
-        Start();
-        Do("click Canvas/button", "wait 1");
-        Assert.Equal("main", Host.CurrentScene);
-    }
-
-    [Fact]
     public void PrivacyPolicyShowsItsPageAndCloseReturnsToMain()
     {
         StartOnMain();

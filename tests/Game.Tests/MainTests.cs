@@ -53,7 +53,7 @@ public class MainTests : GameTest
     }
 
     [Fact]
-    public void ATappedItemIsShippedCountedPaidAndANewKindShowsItsPopupAndShareRefills()
+    public void ATappedOrSwipedItemIsShippedCountedPaidAndANewKindShowsItsPopupAndShareRefills()
     {
         StartOnMain();
         Do("wait 1", "crank 1");
@@ -69,6 +69,8 @@ public class MainTests : GameTest
         Assert.Contains("package=com.twitter.android", Log.ToString());
         Assert.Equal(100, Counter.CountProperty.Value);
         Assert.False(IsActive("Canvas/collectionGetView"));
+        Do("swipe left Spot2", "wait 3");
+        Assert.True(Player.CurrentMoney > 10);
     }
 
     [Fact]
@@ -132,7 +134,7 @@ public class MainTests : GameTest
         Assert.Equal(2, Player.FerverModeCountPropety.Value);
         Assert.Contains("play fever music", Log.ToString());
         Assert.True(IsActive("Background/feverBackground"));
-        Assert.False(IsActive("Canvas/baseUi"));
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.name == "feverModeButtons");
         Assert.False(IsActive("Canvas/hidingObjectsAtFever"));
         Assert.False(Find<SpriteRenderer>("clouds/cloud").enabled);
         Assert.True(IsActive("Canvas/appearingObjectsAtFever"));

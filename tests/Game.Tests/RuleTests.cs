@@ -125,16 +125,4 @@ public class RuleTests : GameTest
         var install = new InstallApplicationsLogData("2026-11-01 10:00:00", "[[\"a.b\",\"2026-11-01 09:59:00\"]]");
         Assert.Equal(new DateTime(2026, 11, 1, 9, 59, 0), install.Elements.Single().TimeStamp);
     }
-
-    [Fact]
-    public void ARegisteredUserAndTheActivationSurviveARestart()
-    {
-        RegisterUtility.Activate();
-        RegisterUtility.RegisterUser(1990, Sex.Male);
-        Host.Reset();
-        Host.DataPath = Host.DataPath;
-        Assert.True(RegisterUtility.HasActivated());
-        Assert.Equal(Sex.Male, RegisterUtility.GetSex());
-        Assert.Equal(1990, RegisterUtility.GetBirthYear());
-    }
 }

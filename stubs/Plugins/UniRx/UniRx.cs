@@ -1,6 +1,7 @@
-// Stand-in for the parts of UniRx that the first commit does not hold (no registry serves UniRx):
-// subjects, reactive properties, the operators the scripts call, StartAsCoroutine, ObservableWWW,
-// the destroy trigger and the UI helpers. Built on the interfaces in src/UniRx/.
+// Stand-in for the parts of UniRx that the first commit does not hold: subjects, reactive
+// properties, the operators the scripts call, StartAsCoroutine, ObservableWWW, the destroy trigger
+// and the UI helpers. Built on the interfaces in src/UniRx/. UniRx is served only as a Unity
+// package, built with the Unity engine and holding again the types of src/UniRx/.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +43,8 @@ namespace UniRx
             this.onError = onError ?? (e => { throw e; });
             this.onCompleted = onCompleted ?? (() => { });
         }
+
+        public bool IsStopped { get { return stopped; } }
 
         public void OnNext(T value) { if (!stopped) onNext(value); }
         public void OnError(Exception error) { if (!stopped) { stopped = true; onError(error); } }
@@ -95,8 +98,6 @@ namespace UniRx
 
         public BehaviorSubject(T defaultValue) { lastValue = defaultValue; }
 
-        public T Value { get { return lastValue; } }
-
         public override IDisposable Subscribe(IObserver<T> observer)
         {
             var subscription = base.Subscribe(observer);
@@ -143,8 +144,6 @@ namespace UniRx
             observer.OnNext(value);
             return subscription;
         }
-
-        public override string ToString() { return value == null ? "null" : value.ToString(); }
     }
 
     public class IntReactiveProperty : ReactiveProperty<int>
@@ -157,8 +156,6 @@ namespace UniRx
     public class FloatReactiveProperty : ReactiveProperty<float>
     {
         public FloatReactiveProperty() { }
-
-        public FloatReactiveProperty(float initialValue) : base(initialValue) { }
     }
 
     public static class Observable
@@ -192,27 +189,45 @@ namespace UniRx
             });
         }
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source) { return source.Subscribe(new AnonymousObserver<T>(_ => { }, null, null)); }
-
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) { return source.Subscribe(new AnonymousObserver<T>(onNext, null, null)); }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) { return source.Subscribe(new AnonymousObserver<T>(onNext, onError, null)); }
 
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) { return source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted)); }
 
+        /// <summary>After an error the operator sends nothing more.</summary>
         static IObservable<TResult> Operator<T, TResult>(IObservable<T> source, Func<IObserver<TResult>, Action<T>> onNext)
         {
-            return Create<TResult>(observer => source.Subscribe(new AnonymousObserver<T>(onNext(observer), observer.OnError, observer.OnCompleted)));
+            return Create<TResult>(observer =>
+            {
+                var target = new AnonymousObserver<TResult>(observer.OnNext, observer.OnError, observer.OnCompleted);
+                var next = onNext(target);
+                return source.Subscribe(new AnonymousObserver<T>(value => { if (!target.IsStopped) next(value); }, target.OnError, target.OnCompleted));
+            });
+        }
+
+        /// <summary>Calls an operator's function; what it throws goes to the observer's OnError.</summary>
+        static bool TryCall<T>(IObserver<T> observer, Action call)
+        {
+            try { call(); }
+            catch (Exception e) { observer.OnError(e); return false; }
+            return true;
         }
 
         public static IObservable<TResult> Select<T, TResult>(this IObservable<T> source, Func<T, TResult> selector)
         {
-            return Operator<T, TResult>(source, observer => value => observer.OnNext(selector(value)));
+            return Operator<T, TResult>(source, observer => value =>
+            {
+                var result = default(TResult);
+                if (TryCall(observer, () => result = selector(value))) observer.OnNext(result);
+            });
         }
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate)
         {
-            return Operator<T, T>(source, observer => value => { if (predicate(value)) observer.OnNext(value); });
+            return Operator<T, T>(source, observer => value =>
+            {
+                var passes = false;
+                if (TryCall(observer, () => passes = predicate(value)) && passes) observer.OnNext(value);
+            });
         }
 
         /// <summary>Sends each running sum; the seed itself is not sent.</summary>
@@ -221,7 +236,7 @@ namespace UniRx
             return Operator<T, TAccumulate>(source, observer =>
             {
                 var acc = seed;
-                return value => { acc = accumulator(acc, value); observer.OnNext(acc); };
+                return value => { if (TryCall(observer, () => acc = accumulator(acc, value))) observer.OnNext(acc); };
             });
         }
 
@@ -270,14 +285,12 @@ namespace UniRx
 
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext)
         {
-            return Operator<T, T>(source, observer => value => { onNext(value); observer.OnNext(value); });
+            return Operator<T, T>(source, observer => value => { if (TryCall(observer, () => onNext(value))) observer.OnNext(value); });
         }
 
         public static IObservable<T> AsObservable<T>(this IObservable<T> source) { return Create<T>(source.Subscribe); }
 
         public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) { return source.Select(_ => Unit.Default); }
-
-        public static IReadOnlyReactiveProperty<T> ToReadOnlyReactiveProperty<T>(this IObservable<T> source) { return new ReactiveProperty<T>(source, default(T)); }
 
         public static IReadOnlyReactiveProperty<T> ToReadOnlyReactiveProperty<T>(this IObservable<T> source, T initialValue) { return new ReactiveProperty<T>(source, initialValue); }
 
