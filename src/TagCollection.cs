@@ -16,7 +16,7 @@ public class TagCollection : Collection
     public bool IsRare { get { return isRare; } }
 
     /// <summary>
-    /// The tags this collection answers to
+    /// The tags this collection answers to.
     /// </summary>
     public ReadOnlyCollection<TagEnum> Tags { get { return tags.ToReadOnlyCollection(); } }
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Tutorial screen: shows the tutorial each time the scene loads, and loads main when it is finished.
+/// Tutorial screen: shows the tutorial each time the scene loads, and loads main when it is
+/// finished.
 /// </summary>
 public class TutorialSceneManager : MonoBehaviour
 {

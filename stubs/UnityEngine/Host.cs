@@ -155,7 +155,7 @@ namespace UnityEngine
                     b.awoken = true;
                     Send(b, "Awake");
                 }
-                bool on = active && b.enabled && b.gameObject.activeInHierarchy;
+                bool on = active && b.enabled;
                 if (on && !b.onEnabled)
                 {
                     b.onEnabled = true;
@@ -254,7 +254,6 @@ namespace UnityEngine
             Step(state);
             return state.handle;
         }
-
 
         internal static void StopCoroutines(MonoBehaviour owner)
         {
@@ -414,7 +413,6 @@ namespace UnityEngine
         internal string scene;
 
         public bool isDone { get; internal set; }
-
 
         public bool allowSceneActivation { get; set; } = true;
     }

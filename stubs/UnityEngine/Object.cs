@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
         public override int GetHashCode() { return base.GetHashCode(); }
@@ -134,14 +133,11 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
-        public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
+        public T[] GetComponentsInChildren<T>() where T : class
         {
-            return transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy || isAsset)
+            return transform.Walk().Where(t => t.gameObject.activeInHierarchy || isAsset)
                 .SelectMany(t => t.gameObject.components).Where(c => !c.destroyed).OfType<T>().ToArray();
         }
-
     }
 
     public class Component : Object
@@ -183,7 +179,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-
     }
 
     public class Transform : Component
