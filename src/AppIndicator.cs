@@ -17,6 +17,8 @@ public class AppIndicator : MonoBehaviour
     [SerializeField]
     private Sprite fullSprite;
 
+    private Coroutine scaleAnimationCoroutine;
+
     /// <summary>
     /// Sprite に応じてImageを置き換える
     /// </summary>
@@ -26,8 +28,7 @@ public class AppIndicator : MonoBehaviour
         iconImage.sprite = sprite;
         iconImage.color = Color.white;
         image.sprite = fullSprite;
-        // Each call starts another pulsing loop alongside any already running.
-        StartCoroutine(ScaleAnimationCoroutine());
+        StartAnimation();
     }
 
     /// <summary>
@@ -40,6 +41,7 @@ public class AppIndicator : MonoBehaviour
         iconImage.sprite = null;
         iconImage.color = Color.clear;
         image.sprite = emptySprite;
+        StopAnimation();
     }
 
     /// <summary>
@@ -60,14 +62,27 @@ public class AppIndicator : MonoBehaviour
         iconButton.onClick.AddListener(clickListener);
     }
 
+    /// <summary>
+    /// Replaces any pulsing loop already running, so only one runs at a time.
+    /// </summary>
     public Coroutine StartAnimation()
     {
-        return StartCoroutine(ScaleAnimationCoroutine());
+        StopAnimation();
+        return scaleAnimationCoroutine = StartCoroutine(ScaleAnimationCoroutine());
+    }
+
+    void StopAnimation()
+    {
+        if (scaleAnimationCoroutine != null)
+        {
+            StopCoroutine(scaleAnimationCoroutine);
+        }
     }
 
     /// <summary>
     /// Loops forever: one pulse is 0.25 s up to 1.1x, then 0.71 s back to 1.0x, about 0.96 s per
-    /// cycle. It stops only when the coroutine or its object is stopped.
+    /// cycle. It stops only when the coroutine or its object is stopped, or the indicator is
+    /// emptied.
     /// </summary>
     IEnumerator ScaleAnimationCoroutine()
     {

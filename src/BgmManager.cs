@@ -20,6 +20,8 @@ public class BgmManager : MonoBehaviour
 
     private bool isPlayingMain;
 
+    private Coroutine feverCoroutine;
+
     /// <summary>
     /// The target volume that fades return to; SetVolume updates it even during fever.
     /// </summary>
@@ -66,7 +68,12 @@ public class BgmManager : MonoBehaviour
     public void PlayFeverMode ()
     {
         isFever = true;
-        StartCoroutine (FeverCoroutine ());
+        // A fever started during the last one's fade-in replaces it, so the old one cannot stop
+        // the new music.
+        if (feverCoroutine != null) {
+            StopCoroutine (feverCoroutine);
+        }
+        feverCoroutine = StartCoroutine (FeverCoroutine ());
     }
 
     public void StopFeverMode ()

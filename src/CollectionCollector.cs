@@ -42,11 +42,12 @@ public class CollectionCollector : MonoBehaviour
     }
 
     /// <summary>
-    /// Items already queued are dropped without their callbacks, so their spots are never told they
-    /// were collected.
+    /// Items already queued or shipping are dropped without their callbacks, so their spots are
+    /// never told they were collected.
     /// </summary>
     public void Reset()
     {
+        StopAllCoroutines();
         isPlaying = false;
         queue.Clear();
     }

@@ -142,6 +142,8 @@ public class CollectionGeneratingSpot : MonoBehaviour
 
     public void Reset()
     {
+        // A growth waiting out its random delay is dropped too.
+        StopAllCoroutines();
         GrowingRatio = 0;
         IsGrowing = false;
         HideGrowingCharacter();

@@ -22,8 +22,8 @@ public static class CounterCalculator {
         var timeDuration = (current - saved).TotalMinutes;
         var generatedMinutes = 100 * timeDuration / 60;
         var generatedCount = (int)generatedMinutes;
-        // Uses > where CalculateCurrentCount uses >=, so at exactly 100 this still returns a time.
-        if (prevCount + generatedCount > 100) {
+        // A full counter, as CalculateCurrentCount reads it, has no next recovery.
+        if (prevCount + generatedCount >= 100) {
             return 0;
         }
 

@@ -42,10 +42,11 @@ public class CycleDragPistion : MonoBehaviour, IDragHandler, IEndDragHandler, IB
 	void IBeginDragHandler.OnBeginDrag(PointerEventData eventData)
 	{
 		// A drag only starts when the press lands inside the handle's rect.
-		if (targetRectTransform.rect.Contains(targetRectTransform.InverseTransformPoint(eventData.position)))
+		var position = Camera.main.ScreenToWorldPoint(eventData.position);
+		if (targetRectTransform.rect.Contains(targetRectTransform.InverseTransformPoint(position)))
 		{
 			this.IsDragging = true;
-			target.transform.position = eventData.position;
+			target.transform.position = position;
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -48,16 +49,16 @@ public class GeneratorData
             GeneratorLevelInfo = new GeneratorLevelInfo{ Level = 1 , Ratio = 1f },
             CollectionDictionary = new Dictionary<int, int>(),
             GrowingDictionary = spotIds.ToDictionary(id => id, _ => 1f),
-            CollectionCreatedAtDictionary = spotIds.ToDictionary(id => id, _ => DateTime.Now),
+            CollectionCreatedAtDictionary = spotIds.ToDictionary(id => id, _ => current),
         };
     }
 
     public static GeneratorData Load()
     {
         var collectionDictionary = JsonMapper.ToObject<Dictionary<string, int>>(PlayerPrefs.GetString(KeyCollectionDictonary)).ToDictionary(it => int.Parse(it.Key), it => it.Value);
-        // Growth values are stored as strings and parsed back with float.Parse, so a save written
-        // under one culture's decimal separator may not parse under another.
-        var growingDictionary = JsonMapper.ToObject<Dictionary<string, string>>(PlayerPrefs.GetString(KeyGrowingDictionary)).ToDictionary(it => int.Parse(it.Key), it => float.Parse(it.Value));
+        // Growth values are stored as strings and parsed back with float.Parse, in the invariant
+        // culture on both sides, so a change of the device language does not break the save.
+        var growingDictionary = JsonMapper.ToObject<Dictionary<string, string>>(PlayerPrefs.GetString(KeyGrowingDictionary)).ToDictionary(it => int.Parse(it.Key), it => float.Parse(it.Value, CultureInfo.InvariantCulture));
         var collectionCreatedAtDictionary = JsonMapper.ToObject<Dictionary<string, DateTime>>(PlayerPrefs.GetString(KeyCollectionCreatedAtDictionary)).ToDictionary(it => int.Parse(it.Key), it => it.Value);
         return new GeneratorData
         {
@@ -87,7 +88,7 @@ public class GeneratorData
 
         // Each float is turned into a string before going to JSON; Load reads it back with
         // float.Parse to match.
-        var jsonGrowing = generatorData.GrowingDictionary.ToDictionary(it => it.Key.ToString(), it => it.Value.ToString());
+        var jsonGrowing = generatorData.GrowingDictionary.ToDictionary(it => it.Key.ToString(), it => it.Value.ToString(CultureInfo.InvariantCulture));
         var growingDictionaryString = JsonMapper.ToJson(jsonGrowing);
         PlayerPrefs.SetString(KeyGrowingDictionary, growingDictionaryString);
 

@@ -33,8 +33,8 @@ public class GooglePlayAppInfo
     public long total_downloads_upper { get; set; }
 
     /// <summary>
-    /// The four numeric fields fall back to 0 when the key's value is null, but the four string
-    /// fields are read without that check.
+    /// The four numeric fields fall back to 0 and the four string fields to null when the key's
+    /// value is null.
     /// </summary>
     public static GooglePlayAppInfo FromJsonData(JsonData jsonData)
     {
@@ -50,10 +50,10 @@ public class GooglePlayAppInfo
             : 0;
         return new GooglePlayAppInfo
         {
-            category = jsonData["category"].ToString(),
-            icon_url = jsonData["icon_url"].ToString(),
-            name = jsonData["name"].ToString(),
-            package_name = jsonData["package_name"].ToString(),
+            category = jsonData["category"] != null ? jsonData["category"].ToString() : null,
+            icon_url = jsonData["icon_url"] != null ? jsonData["icon_url"].ToString() : null,
+            name = jsonData["name"] != null ? jsonData["name"].ToString() : null,
+            package_name = jsonData["package_name"] != null ? jsonData["package_name"].ToString() : null,
             rating_count = rating_count,
             rating_value = rating_value,
             total_downloads_lower = total_downloads_lower,

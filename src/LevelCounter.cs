@@ -146,7 +146,6 @@ public class LevelCounter : MonoBehaviour {
 
 	private void SetRatio(float ratio)
 	{
-		// The fill always uses the field; the argument is ignored.
-		this.foregroundImage.fillAmount = this.ratio;
+		this.foregroundImage.fillAmount = ratio;
 	}
 }

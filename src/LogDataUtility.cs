@@ -144,10 +144,12 @@ public static class LogDataUtility
         GetLogDataUtilityClass().CallStatic("startUsageAccessSettingsActivity",AndroidNativePlugin.GetCurrentActivity());
     }
 
+    private static AndroidJavaClass logDataUtilityClass;
+
     private static AndroidJavaClass GetLogDataUtilityClass()
     {
-        // A new Java class handle is created on every call and never disposed here.
-        return new AndroidJavaClass("jp.co.fuller.stats_util.logdata.LogDataUtility");
+        // One Java class handle, made on the first call, serves every call.
+        return logDataUtilityClass ?? (logDataUtilityClass = new AndroidJavaClass("jp.co.fuller.stats_util.logdata.LogDataUtility"));
     }
 
 

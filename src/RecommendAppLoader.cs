@@ -62,8 +62,17 @@ public class RecommendAppLoader : MonoBehaviour {
             yield break;
         }
 
-        var recommendResponse = JsonMapper.ToObject<ResponsePackages>(www.text);
-        var recommendAppPackageNames = recommendResponse.items.ToList();
+        List<string> recommendAppPackageNames;
+        try {
+            var recommendResponse = JsonMapper.ToObject<ResponsePackages>(www.text);
+            recommendAppPackageNames = recommendResponse.items.ToList();
+        }
+        catch (Exception e) {
+            Debug.LogError(e.Message);
+            HasErrored = true;
+            isLoading = false;
+            yield break;
+        }
 
         // GooglePlayAppInfoをストレージからロードしてなければサーバーにリクエスト
         yield return GooglePlayAppInfoManager.LoadGooglePlayAppInfoManager(recommendAppPackageNames).StartAsCoroutine(

@@ -30,9 +30,12 @@ public static class SocialPosts
             }
             if (!string.IsNullOrEmpty(imagePath))
             {
-                var uriClass = new AndroidJavaClass("android.net.Uri");
-                var file = new AndroidJavaObject("java.io.File", imagePath);
-                intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", uriClass.CallStatic<AndroidJavaObject>("fromFile", file));
+                using (var uriClass = new AndroidJavaClass("android.net.Uri"))
+                using (var file = new AndroidJavaObject("java.io.File", imagePath))
+                using (var uri = uriClass.CallStatic<AndroidJavaObject>("fromFile", file))
+                {
+                    intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", uri);
+                }
                 mime = "image/png";
             }
 
@@ -41,7 +44,7 @@ public static class SocialPosts
             // createChooser is a static Intent method invoked through the instance. The empty
             // string gives the chooser no title.
             var chooser = intent.CallStatic<AndroidJavaObject>("createChooser", intent, string.Empty);
-            chooser.Call<AndroidJavaObject>("putExtra", "android.intent.extra.EXTRA_INITIAL_INTENTS", intent);
+            chooser.Call<AndroidJavaObject>("putExtra", "android.intent.extra.INITIAL_INTENTS", intent);
             activity.Call("startActivity", chooser);
         }
     }

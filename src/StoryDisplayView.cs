@@ -62,8 +62,7 @@ public class StoryDisplayView : Window {
             audio.PlayOneShot (turnAudio);
         });
 
-        // The swipe handler is removed only here; hiding the window any other way leaves it
-        // subscribed.
+        // The swipe handler is removed on close and on destroy.
         closeButton.onClick.AddListener (delegate {
             IT_Gesture.onSwipeEndE -= OnSwipeEnd;
             HideImpl ();
@@ -77,11 +76,16 @@ public class StoryDisplayView : Window {
         UpdateButtons (currentPageIndex);
         UpdatePageIndexText (currentPageIndex);
 
-        // Show adds the handler each time, so calling it twice without closing doubles every
-        // swipe.
+        // Removed first, so calling Show twice without closing subscribes once.
+        IT_Gesture.onSwipeEndE -= OnSwipeEnd;
         IT_Gesture.onSwipeEndE += OnSwipeEnd;
 
         ShowImpl ();
+    }
+
+    private void OnDestroy ()
+    {
+        IT_Gesture.onSwipeEndE -= OnSwipeEnd;
     }
 
     private void UpdateButtons (int pageIndex)

@@ -179,6 +179,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
+
+        public void StopAllCoroutines() { Host.StopCoroutines(this); }
     }
 
     public class Transform : Component

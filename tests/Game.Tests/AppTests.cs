@@ -138,6 +138,18 @@ public class AppTests : GameTest
     }
 
     [Fact]
+    public void AppInfoWithNullTextsStillGivesTheStoreTags()
+    {
+        var catalog = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(Host.DataPath).FullName, "store.json");
+        System.IO.File.WriteAllText(catalog, "{\"apps\": [{\"package_name\": \"com.example.puzzle\", \"name\": null, \"category\": null, " +
+            "\"rating_count\": 2400, \"rating_value\": 4.3, \"total_downloads_lower\": 5000000, \"total_downloads_upper\": 10000000}]}");
+        StartStore(catalog);
+        StartOnApp();
+        Do("click tutorialView/closeButton", "click possessionAppView/nextButton", "wait 1", "click possessionAppCellList/iconImage 2");
+        Assert.Equal(new[] { "よく使う", "インストール多", "評判いい" }, Tags("possessionAppDetailView"));
+    }
+
+    [Fact]
     public void TheRecommendArrowShowsAfterTheDetailTutorialUntilTheTabIsOpened()
     {
         TutorialSaveData.SetFinisheAppdTutorial2();

@@ -234,10 +234,16 @@ public class MainTests : GameTest
     public void PauseSavesAndARestartRestoresWithTheTimeAwayAndOldItemsTurnedTimeOver()
     {
         StartOnMain();
-        Do("wait 1", "tap Spot0", "wait 3", "crank 2", "pause");
+        Do("wait 1", "tap Spot0", "wait 5", "crank 2");
+        // Saved under a comma decimal separator, loaded under another language.
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        Do("pause");
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         var money = Player.CurrentMoney;
+        var growingRatio = Find<CollectionGeneratingSpot>("Spot0").GrowingRatio;
         Host.Reset();
         StartOnMain();
+        Assert.InRange(Find<CollectionGeneratingSpot>("Spot0").GrowingRatio, growingRatio, 0.01f);
         Assert.Equal(money, Player.CurrentMoney);
         Assert.Equal("28", TextAt("Generator/countText"));
         Assert.Equal(1, Player.ReleasedCollectionTypeCount);
