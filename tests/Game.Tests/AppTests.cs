@@ -10,14 +10,23 @@ public class AppTests : GameTest
 {
     StoreServer server;
 
-    /// <summary>The store stand-in on a free loopback port, where the game's .example hosts point.</summary>
-    void StartStore(string catalogPath = null)
+    /// <summary>
+    /// The store stand-in on a free loopback port, where the game's .example hosts point; given apps,
+    /// its catalog holds just those.
+    /// </summary>
+    void StartStore(string apps = null)
     {
+        var catalogPath = System.IO.Path.Combine(AppContext.BaseDirectory, "store.json");
+        if (apps != null)
+        {
+            catalogPath = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(Host.DataPath).FullName, "store.json");
+            System.IO.File.WriteAllText(catalogPath, "{\"apps\": [" + apps + "]}");
+        }
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         var port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = new StoreServer(port, catalogPath ?? System.IO.Path.Combine(AppContext.BaseDirectory, "store.json"));
+        server = new StoreServer(port, catalogPath);
         WWW.StoreUrl = server.Url;
     }
 
@@ -123,11 +132,8 @@ public class AppTests : GameTest
     [Fact]
     public void AppInfoThatCannotBeReadEndsTheRecommendLoadingAndTheDetailStillOpens()
     {
-        var catalog = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(Host.DataPath).FullName, "store.json");
-        System.IO.File.WriteAllText(catalog, "{\"apps\": [" +
-            "{\"package_name\": \"com.example.puzzle\", \"name\": \"Puzzle\", \"category\": \"GAME_PUZZLE\"}," +
-            "{\"package_name\": \"com.example.runner\", \"name\": \"Runner\", \"category\": \"GAME_ACTION\"}]}");
-        StartStore(catalog);
+        StartStore("{\"package_name\": \"com.example.puzzle\", \"name\": \"Puzzle\", \"category\": \"GAME_PUZZLE\"}," +
+            "{\"package_name\": \"com.example.runner\", \"name\": \"Runner\", \"category\": \"GAME_ACTION\"}");
         RegisterUtility.RegisterUser(1990, Sex.Male);
         StartOnApp();
         Do("click tutorialView/closeButton", "click possessionAppView/nextButton", "wait 1", "click possessionAppCellList/iconImage 2");
@@ -140,10 +146,8 @@ public class AppTests : GameTest
     [Fact]
     public void AppInfoWithNullTextsStillGivesTheStoreTags()
     {
-        var catalog = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(Host.DataPath).FullName, "store.json");
-        System.IO.File.WriteAllText(catalog, "{\"apps\": [{\"package_name\": \"com.example.puzzle\", \"name\": null, \"category\": null, " +
-            "\"rating_count\": 2400, \"rating_value\": 4.3, \"total_downloads_lower\": 5000000, \"total_downloads_upper\": 10000000}]}");
-        StartStore(catalog);
+        StartStore("{\"package_name\": \"com.example.puzzle\", \"name\": null, \"category\": null, " +
+            "\"rating_count\": 2400, \"rating_value\": 4.3, \"total_downloads_lower\": 5000000, \"total_downloads_upper\": 10000000}");
         StartOnApp();
         Do("click tutorialView/closeButton", "click possessionAppView/nextButton", "wait 1", "click possessionAppCellList/iconImage 2");
         Assert.Equal(new[] { "よく使う", "インストール多", "評判いい" }, Tags("possessionAppDetailView"));
