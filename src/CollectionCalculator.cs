@@ -4,7 +4,7 @@ using System;
 
 /// <summary>
 /// Advances collectible spots by one growth step and replaces any spot older than deadDuration with
-/// the value 11.
+/// the time-over collection.
 /// </summary>
 public static class CollectionCalculator {
 
@@ -22,7 +22,7 @@ public static class CollectionCalculator {
             // KeyNotFoundException.
             var createdAt = createdAtDictionary[positionId];
             var isDead = (current - createdAt) > deadDuration;
-            collectionIdDictionary[positionId] = isDead ? 11 : collectionId;
+            collectionIdDictionary[positionId] = isDead ? Collection.TimeOverCollectionId : collectionId;
         }
 
         // Dead spots are dropped from the returned ratios, so they stop growing.
@@ -34,7 +34,7 @@ public static class CollectionCalculator {
             var createdAt = createdAtDictionary[positionId];
             var isDead = (current - createdAt) > deadDuration;
             if (isDead) {
-                collectionIdDictionary[positionId] = 11;
+                collectionIdDictionary[positionId] = Collection.TimeOverCollectionId;
             }
             else {
                 // Ratios are added without a cap; for example 0.9 + 0.25 gives 1.15.

@@ -151,8 +151,8 @@ public class CollectionGenerator : MonoBehaviour
         {
             if (appData == null)
             {
-                // With no app installed, 0 is returned as the item id.
-                return 0;
+                // With no app installed, the default collection is returned.
+                return Collection.DefaultId;
             }
             return DecisionCollectionIdFromApp(appTags);
         }
@@ -168,7 +168,7 @@ public class CollectionGenerator : MonoBehaviour
         }
         else
         {
-            return 12;
+            return Collection.DefaultAppCollectionId;
         }
     }
 
@@ -190,14 +190,14 @@ public class CollectionGenerator : MonoBehaviour
                     .First(it => it.Tags.Contains(randomTag.TagEnum)).Id;
             }
         }
-        // No category tag means the fallback item 12, the same as for an app with no tags.
+        // No category tag means the default app collection, the same as for an app with no tags.
         if (tags.Any(it => it.IsCategoryTag()))
         {
             return DecisionCollectionIdFromCategoryTags(tags);
         }
         else
         {
-            return 12;
+            return Collection.DefaultAppCollectionId;
         }
     }
 

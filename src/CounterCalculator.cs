@@ -10,9 +10,9 @@ public static class CounterCalculator {
     {
         var timeDuration = (current - saved).TotalMinutes;
         // ここは切り捨て
-        var newCount = (int)(100 * timeDuration / 60);
-        if (prevCount + newCount >= 100) {
-            return 100;
+        var newCount = (int)(GeneratorConstant.MaxCount * timeDuration / GeneratorConstant.TimeFullRecoveryMinute);
+        if (prevCount + newCount >= GeneratorConstant.MaxCount) {
+            return GeneratorConstant.MaxCount;
         }
         return prevCount + newCount;
     }
@@ -20,10 +20,10 @@ public static class CounterCalculator {
     public static double CalculateNextRecoveryMinutes(int prevCount, DateTime saved, DateTime current)
     {
         var timeDuration = (current - saved).TotalMinutes;
-        var generatedMinutes = 100 * timeDuration / 60;
+        var generatedMinutes = GeneratorConstant.MaxCount * timeDuration / GeneratorConstant.TimeFullRecoveryMinute;
         var generatedCount = (int)generatedMinutes;
         // A full counter, as CalculateCurrentCount reads it, has no next recovery.
-        if (prevCount + generatedCount >= 100) {
+        if (prevCount + generatedCount >= GeneratorConstant.MaxCount) {
             return 0;
         }
 

@@ -21,9 +21,9 @@ public static class LevelCalculator
 
     // レベル別に足した際の累計時間[秒]
     public const float TotalDurationToLevel4 = 0f;
-    public const float TotalDurationToLevel3 = 5;
-    public const float TotalDurationToLevel2 = TotalDurationToLevel3 + 10 * 60;
-    public const float TotalDurationToLevel1 = TotalDurationToLevel2 + 3 * 60 * 60;
+    public const float TotalDurationToLevel3 = TotalDurationToLevel4 + LevelFrom4To3Duration;
+    public const float TotalDurationToLevel2 = TotalDurationToLevel3 + LevelFrom3To2Duration;
+    public const float TotalDurationToLevel1 = TotalDurationToLevel2 + LevelFrom2To1Duration;
 
 
     // それぞれのレベルにおける成長は線形と仮定

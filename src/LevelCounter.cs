@@ -16,9 +16,9 @@ public class LevelCounter : MonoBehaviour {
 	public const float LevelFrom2To1Duration = 10800f;
 	private Dictionary<int, float> levelToTimeDictionary = new Dictionary<int, float>
 	{
-		{ 4, 5f },    //Lv4 → Lv3 5秒
-		{ 3, 10f * 60  /* 600sec */}, //Lv3 → Lv2 10分
-		{ 2, 3f * 3600 /*10800sec*/} //Lv2 → Lv1 3時間
+		{ 4, LevelFrom4To3Duration },    //Lv4 → Lv3 5秒
+		{ 3, LevelFrom3To2Duration }, //Lv3 → Lv2 10分
+		{ 2, LevelFrom2To1Duration } //Lv2 → Lv1 3時間
 	};
 
 	[SerializeField]
