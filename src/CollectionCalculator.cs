@@ -29,7 +29,7 @@ public static class CollectionCalculator {
         foreach (var pair in prevGrowingRatioDictionary)
         {
             var positionId = pair.Key;
-            var growingRatio_ = pair.Value;
+            var prevGrowingRatio = pair.Value;
 
             var createdAt = createdAtDictionary[positionId];
             var isDead = (current - createdAt) > deadDuration;
@@ -38,7 +38,7 @@ public static class CollectionCalculator {
             }
             else {
                 // Ratios are added without a cap; for example 0.9 + 0.25 gives 1.15.
-                retGrowingRatioDictionary[positionId] = growingRatio_ + growingRatio;
+                retGrowingRatioDictionary[positionId] = prevGrowingRatio + growingRatio;
             }
         }
 

@@ -27,9 +27,9 @@ public static class CollectionUtility
         }
 
         // Needs a LevelInfo for currentLevel + 1; without one, First throws.
-        var ret = GetCollectionLevelInfo(player.Collections, collectionId, currentLevel + 1);
-        var isMettMoneyCondition = player.CurrentMoney >= ret.ReleaseCost;
-        var isMettCollecedCountCondition = player.GetCollecedCount(collectionId) >= ret.ReleaseCollectCount;
+        var nextLevelInfo = GetCollectionLevelInfo(player.Collections, collectionId, currentLevel + 1);
+        var isMettMoneyCondition = player.CurrentMoney >= nextLevelInfo.ReleaseCost;
+        var isMettCollecedCountCondition = player.GetCollecedCount(collectionId) >= nextLevelInfo.ReleaseCollectCount;
         // The collected-count check comes first; money only matters once it passes.
         if (!isMettCollecedCountCondition) {
             return false;

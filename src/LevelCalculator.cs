@@ -29,7 +29,7 @@ public static class LevelCalculator
     // それぞれのレベルにおける成長は線形と仮定
     public static float CalculateGrowingRatio(GeneratorLevelInfo savedLevelInfo, float durationSecond)
     {
-        var retCounter = 0f;
+        var growingRatio = 0f;
 
         var effectInfo = new GeneratorLevelInfo {
             Level = savedLevelInfo.Level,
@@ -43,11 +43,11 @@ public static class LevelCalculator
 
             if (durationSecond < level4Second)
             {
-                return retCounter + durationSecond * GrowingVelocityLevel4;
+                return growingRatio + durationSecond * GrowingVelocityLevel4;
             }
 
             durationSecond -= level4Second;
-            retCounter += level4Second * GrowingVelocityLevel4;
+            growingRatio += level4Second * GrowingVelocityLevel4;
             effectInfo = new GeneratorLevelInfo
             {
                 Level = 3,
@@ -60,11 +60,11 @@ public static class LevelCalculator
             var level3Second = LevelFrom3To2Duration * effectInfo.Ratio;
             if (durationSecond < level3Second)
             {
-                return retCounter + durationSecond * GrowingVelocityLevel3;
+                return growingRatio + durationSecond * GrowingVelocityLevel3;
             }
 
             durationSecond -= level3Second;
-            retCounter += level3Second * GrowingVelocityLevel3;
+            growingRatio += level3Second * GrowingVelocityLevel3;
             effectInfo = new GeneratorLevelInfo
             {
                 Level = 2,
@@ -77,11 +77,11 @@ public static class LevelCalculator
             var level2Second = LevelFrom2To1Duration * effectInfo.Ratio;
             if (durationSecond < level2Second)
             {
-                return retCounter + durationSecond * GrowingVelocityLevel2;
+                return growingRatio + durationSecond * GrowingVelocityLevel2;
             }
 
             durationSecond -= level2Second;
-            retCounter += level2Second * GrowingVelocityLevel2;
+            growingRatio += level2Second * GrowingVelocityLevel2;
             effectInfo = new GeneratorLevelInfo
             {
                 Level = 1,
@@ -90,8 +90,8 @@ public static class LevelCalculator
         }
 
         // Level 1 has no end, so all leftover time accrues at its rate.
-        retCounter += durationSecond * GrowingVelocityLevel1;
-        return retCounter;
+        growingRatio += durationSecond * GrowingVelocityLevel1;
+        return growingRatio;
     }
 
     // 経過時間から次のレベル情報を推定する
