@@ -23,8 +23,7 @@ public static class AppDataUtility
 	{
 		// Casting to object makes the array go to Java as one string[] argument instead of being
 		// spread out as separate arguments.
-		var packageNameArray = (object)packageNames;
-		var androidJavaObjectArray = GetAppDataUtilityClass().CallStatic<AndroidJavaObject[]>("loadAppDataArray", AndroidNativePlugin.GetCurrentActivity(), packageNameArray);
+		var androidJavaObjectArray = GetAppDataUtilityClass().CallStatic<AndroidJavaObject[]>("loadAppDataArray", AndroidNativePlugin.GetCurrentActivity(), (object)packageNames);
 		return androidJavaObjectArray.Select(AppData.FromAndroidJavaObject).ToArray();
 	}
 

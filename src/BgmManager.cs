@@ -116,8 +116,7 @@ public class BgmManager : MonoBehaviour
 
     IEnumerator FadeOutOpeningCoroutine ()
     {
-        // Multiplying by 1f forces a float copy of the volume at the moment the fade starts.
-        float originalVolume = 1f * openingSource.volume;
+        float originalVolume = openingSource.volume;
 
         // Five 0.1 s steps, reaching zero before Stop.
         for (int i = 0; i < 5; i++) {

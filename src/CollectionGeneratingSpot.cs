@@ -202,8 +202,7 @@ public class CollectionGeneratingSpot : MonoBehaviour
 
     void CreateCollection()
     {
-        int collectionId = collectionDecisionFunc();
-        CreateCollection(collectionId);
+        CreateCollection(collectionDecisionFunc());
     }
 
     void CreateCollection(int id)

@@ -26,7 +26,7 @@ public class CycleCounter : MonoBehaviour
 
 	public IObservable<int> TimeToFullRecovery { get {
 			// Minutes left, rounded up: at count 99, 60 * 1 / 100 = 0.6 gives 1.
-			return countProperty.Select(count => Mathf.CeilToInt((float)TimeFullRecoveryMinute * (MaxCount - count) / (float)MaxCount));
+			return countProperty.Select(count => Mathf.CeilToInt((float)TimeFullRecoveryMinute * (MaxCount - count) / MaxCount));
 		} }
 
 	public IObservable<Unit> OnCycledEmergency { get { 

@@ -22,8 +22,7 @@ public static class GooglePlayAppInfoSaveData
             return false;
         }
         DateTime savedAt = GetSavedAt(packageName);
-        bool isValidSavedAt = IsValidSavedAt(savedAt);
-        return isValidSavedAt;
+        return IsValidSavedAt(savedAt);
     }
 
     public static void PutGooglePlayAppInfo(string packageName, GooglePlayAppInfo googlePlayAppInfo)

@@ -16,7 +16,7 @@ public class HorizontalBaseLineCamera : MonoBehaviour
 
         // Height over width; e.g. 1920x1080 gives about 1.78, and with a 1.6 base the
         // magnification is about 1.11.
-        float actualAspectRatio = (float)Screen.height / (float)Screen.width;
+        float actualAspectRatio = (float)Screen.height / Screen.width;
         float magnification = (actualAspectRatio / originalAspectRatio);
         float newOrthographicSize = magnification * originalOrthographicSize;
         camera.orthographicSize = newOrthographicSize;

@@ -111,8 +111,7 @@ public static class LevelCalculator
         var prevTimeCount = FromLevelInfoToSeconds(savedLevelInfo);
         // Converts the saved state to seconds on a shared timeline, adds the elapsed time and
         // converts back, which can skip several levels at once.
-        var currentLevelInfo = FromSecondsToLevelInfo(secondDuration + prevTimeCount);
-        return currentLevelInfo;
+        return FromSecondsToLevelInfo(secondDuration + prevTimeCount);
     }
 
     // レベルから、そのレベルまで上げるのにかかる秒数

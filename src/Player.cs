@@ -334,7 +334,7 @@ public class Player
         // Collections missing from the save start with a count of 0.
         var countDict = collections.ToDictionary(it => it.Id, it => savedCountDict.ContainsKey(it.Id) ? savedCountDict[it.Id] : 0);
 
-        var player = new Player(
+        return new Player(
             PlayerPrefs.GetString(KeyPlayerId),
             PlayerPrefsEx.GetLong(KeyCurrentMoney), PlayerPrefsEx.GetLong(KeyTotalMoney),
             PlayerPrefs.GetInt(KeyCurrentEquipmentLevel),
@@ -342,8 +342,6 @@ public class Player
             PlayerPrefsEx.GetDateTime(KeyLastFeverAdditionalDateTime), PlayerPrefsEx.GetDateTime(KeyLastFullRecoveryDateTime),
             collections
         );
-
-        return player;
     }
 
     public static Player Default()

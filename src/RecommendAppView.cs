@@ -121,7 +121,6 @@ public class RecommendAppView : MonoBehaviour {
         var texture = new Texture2D(size, size, TextureFormat.ARGB32, false);
         texture.LoadImage(bytes);
 
-        var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-        return sprite;
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
     }
 }

@@ -45,8 +45,8 @@ public class SexInputWindow : MonoBehaviour
 		maleButton.GetComponentInChildren<Text>().color = (isMaleSelected) ? Color.white : (Color)new Color32(104, 60, 39, 255);
 
 		bool isFemaleSelected = (sex.HasValue && sex.Value == Sex.Female);
-		var FemaleImage = femaleButton.GetComponent<Image>();
-		FemaleImage.sprite = (isFemaleSelected) ? brownSprite : whiteSprite;
+		var femaleImage = femaleButton.GetComponent<Image>();
+		femaleImage.sprite = (isFemaleSelected) ? brownSprite : whiteSprite;
 		femaleButton.GetComponentInChildren<Text>().color = (isFemaleSelected) ? Color.white : (Color)new Color32(104, 60, 39, 255);
 	}
 }
