@@ -117,8 +117,8 @@ public class GeneratorData
             current,
             TimeSpan.FromHours(DeadDurationHour));
         var currentGrowingDictionary = spotState.Item2;
-        // Item1 holds the harvest counts and Item2 the growth values, the opposite of the order of
-        // the arguments.
+        // Item1 holds each spot's collection id and Item2 its growth value, in the order of the
+        // arguments.
         var currentCollectionDictionary = spotState.Item1;
 
         // レベル確認

@@ -1,4 +1,4 @@
-// Stand-in for the parts of UniRx that the first commit does not hold: subjects, reactive
+// Stand-in for the parts of UniRx that src/UniRx/ does not hold: subjects, reactive
 // properties, the operators the scripts call, StartAsCoroutine, ObservableWWW, the destroy trigger
 // and the UI helpers. Built on the interfaces in src/UniRx/. UniRx is served only as a Unity
 // package, built with the Unity engine and holding again the types of src/UniRx/.
